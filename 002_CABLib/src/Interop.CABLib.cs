@@ -263,6 +263,25 @@ namespace CABLib
 			this.Finalize();
 			System.GC.SuppressFinalize(this);
 		}
+		
+		/// <summary>
+		/// Unadvises every sink still held and releases the connection point, as the remove
+		/// methods do after the last sink.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.Synchronized)]
+		public void Finalize()
+		{
+			if (m_ConnectionPoint != null)
+			{
+				foreach (CABLib._ICabInEvents_SinkHelper sink in m_aEventSinkHelpers)
+				{
+					m_ConnectionPoint.Unadvise(sink.m_dwCookie);
+				}
+				Marshal.ReleaseComObject(m_ConnectionPoint);
+				m_ConnectionPoint = null;
+				m_aEventSinkHelpers = null;
+			}
+		}
 	} // End of class _ICabInEvents_EventProvider
 	
 	public enum CABFLAGS
@@ -298,6 +317,25 @@ namespace CABLib
 	{
 		CAB_NOFLAGS = 0,
 		CAB_ASYNCHRONOUS = 1,
+	}
+	
+	/// <summary>
+	/// The event interface of CabInClass. Its add_ and remove_ methods stand on
+	/// _ICabInEvents_EventProvider.
+	/// </summary>
+	[System.Runtime.InteropServices.ComVisible(false)]
+	public interface _ICabInEvents_Event
+	{
+	}
+	
+	/// <summary>
+	/// The coclass interface: creating it creates a CabInClass.
+	/// </summary>
+	[System.Runtime.InteropServices.ComImport]
+	[System.Runtime.InteropServices.Guid("A88C52C5-ED2D-4570-A7E1-0C1A0D44C476")]
+	[System.Runtime.InteropServices.CoClass(typeof(CABLib.CabInClass))]
+	public interface CabIn : CABLib.ICabIn, CABLib._ICabInEvents_Event
+	{
 	}
 	
 	/// <summary>
