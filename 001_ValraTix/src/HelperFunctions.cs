@@ -152,8 +152,8 @@ namespace ValraTix
 			buffer = buffer.Replace("[KEYINTERVAL]", "200");
 			buffer = buffer.Replace("[USEENTER]", (m_fEnter == 1) ? "true" : "false");
 			buffer = buffer.Replace("[NUMDIGITS]", m_cDigits.ToString());
-			// The codeset text is inserted exactly as read, without XML escaping.
-			buffer = buffer.Replace("[CODESETURL]", m_strCodesetSTB);
+			// The codeset text was read as plain text, so it is XML-escaped here.
+			buffer = buffer.Replace("[CODESETURL]", System.Security.SecurityElement.Escape(m_strCodesetSTB));
 
 			return buffer;
 		}
@@ -165,14 +165,18 @@ namespace ValraTix
 				m_IRM = new IRService.IRServiceManager();
 				m_IRM.Start();
 				m_SetTopBox = new IRService.CSetTopBox();
-				// If any step here throws, m_SetTopBox stays null. The following TuneToChannel
-				// call then throws inside its own try, and that exception is logged.
+				// If any step here throws, the catch below stops the manager and clears the box,
+				// so the following TuneToChannel call fails and the next one calls Start again.
 				m_SetTopBox.Initialize(buildXml());
 				log.Debug("using codeset " + m_strCodesetSTB);
 			}
 			catch (Exception ex)
 			{
 				log.Error("", ex);
+				if (m_IRM != null)
+				{
+					Stop();
+				}
 			}
 		}
 
@@ -205,6 +209,7 @@ namespace ValraTix
 			catch (Exception ex)
 			{
 				log.Error("", ex);
+				throw;
 			}
 		}
 	}
