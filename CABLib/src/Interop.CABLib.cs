@@ -81,12 +81,10 @@ namespace CABLib
 		// Methods
 		private void Init()
 		{
-			System.Runtime.InteropServices.ComTypes.IConnectionPoint connectionPoint = null;
 			// This IID must equal the Guid on _ICabInEvents. FindConnectionPoint looks up the
 			// outgoing interface by it.
 			System.Guid eventsIid = new Guid("EC57B835-CC0C-4EF6-93C6-58F9F75EEABB");
-			m_ConnectionPointContainer.FindConnectionPoint(ref eventsIid, out connectionPoint);
-			m_ConnectionPoint = connectionPoint;
+			m_ConnectionPointContainer.FindConnectionPoint(ref eventsIid, out m_ConnectionPoint);
 			// The sink list is created only here. It is non-null exactly when m_ConnectionPoint
 			// is, which the add methods rely on.
 			m_aEventSinkHelpers = new System.Collections.ArrayList();
@@ -411,7 +409,7 @@ namespace CABLib
 	/// are declared, so members must not be reordered, added or removed. DispIds only serve
 	/// late-bound callers.
 	/// </summary>
-	[System.Runtime.InteropServices.TypeLibType((System.Runtime.InteropServices.TypeLibTypeFlags) (System.Runtime.InteropServices.TypeLibTypeFlags.FDual | System.Runtime.InteropServices.TypeLibTypeFlags.FDispatchable))]
+	[System.Runtime.InteropServices.TypeLibType(System.Runtime.InteropServices.TypeLibTypeFlags.FDual | System.Runtime.InteropServices.TypeLibTypeFlags.FDispatchable)]
 	[System.Runtime.InteropServices.ComImport]
 	[System.Runtime.InteropServices.Guid("A88C52C5-ED2D-4570-A7E1-0C1A0D44C476")]
 	public interface ICabIn
@@ -477,8 +475,8 @@ namespace CABLib
 	/// Dispatch-only. The component calls sinks through IDispatch by DispId, so DispIds 1 to 3 must
 	/// stay as declared. Member order does not matter here.
 	/// </summary>
-	[System.Runtime.InteropServices.InterfaceType((System.Runtime.InteropServices.ComInterfaceType) (System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch))]
-	[System.Runtime.InteropServices.TypeLibType((System.Runtime.InteropServices.TypeLibTypeFlags) (System.Runtime.InteropServices.TypeLibTypeFlags.FDispatchable))]
+	[System.Runtime.InteropServices.InterfaceType(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
+	[System.Runtime.InteropServices.TypeLibType(System.Runtime.InteropServices.TypeLibTypeFlags.FDispatchable)]
 	[System.Runtime.InteropServices.Guid("EC57B835-CC0C-4EF6-93C6-58F9F75EEABB")]
 	[System.Runtime.InteropServices.ComImport]
 	public interface _ICabInEvents
